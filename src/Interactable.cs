@@ -148,8 +148,7 @@ public class Interactable : MonoBehaviour
             return;
         }
 
-        if (side == currentState)
-            changeIndex++;
+        changeIndex++;
 
         SetColour(side);
         runningTime = 0;
