@@ -134,8 +134,8 @@ public static class Example
         Canvas("GameOverCanvas", gameOver);
         Canvas("WinLCanvas", WinL);
         Canvas("WinRCanvas", WinR);
-        Ui("SeenL", isSeenL, Lamount);
-        Ui("SeenR", isSeenR, Ramount);
+        Ui("SeenL", isSeenL, "TeamSliderL", Lamount);
+        Ui("SeenR", isSeenR, "TeamSliderR", Ramount);
     }
 
     static void Player(string name, float x, float y, bool left, BoolVariable seen)
@@ -210,12 +210,12 @@ public static class Example
         go.AddComponent<CanvasVisibilitControler>().Visible = visible;
     }
 
-    static void Ui(string seenName, BoolVariable seen, IntVariable amount)
+    static void Ui(string seenName, BoolVariable seen, string sliderName, IntVariable amount)
     {
         var go = Make(seenName, 0, 0);
         go.AddComponent<Image>();
         go.AddComponent<IsSeenIndicator>().With(s => { s.seen = Art("seen"); s.notSeen = Art("unseen"); s.isSeen = seen; });
-        var slider = Make(amount == Lamount ? "TeamSliderL" : "TeamSliderR", 0, 0);
+        var slider = Make(sliderName, 0, 0);
         slider.AddComponent<Slider>();
         slider.AddComponent<SliderController>().With(s => { s.amount = amount; s.maxValue = winValue; });
     }
@@ -267,8 +267,11 @@ public static class Example
 
     static string OnOff(bool on) => on ? "on" : "off";
 
-    static string Shade(Color c) =>
-        (c with { a = 1 }) == Color.red ? "red" : (c with { a = 1 }) == Color.blue ? "blue" : (c with { a = 1 }) == Color.white ? "white" : c.ToString();
+    static string Shade(Color c)
+    {
+        var solid = c with { a = 1 };
+        return solid == Color.red ? "red" : solid == Color.blue ? "blue" : solid == Color.white ? "white" : c.ToString();
+    }
 
     public static void Print(TextWriter o)
     {
