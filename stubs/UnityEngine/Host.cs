@@ -119,7 +119,7 @@ namespace UnityEngine
         private static void Call(MonoBehaviour b, string message, params object[] arguments) =>
             Method(b.GetType(), message)?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, arguments.Length == 0 ? null : arguments, null);
 
-        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator steps)
+        internal static void StartCoroutine(IEnumerator steps)
         {
             var r = new Routine { steps = steps, born = frameCount };
             if (Step(r)) routines.Add(r);

@@ -32,7 +32,7 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        public void StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
+        public void StartCoroutine(IEnumerator routine) => Host.StartCoroutine(routine);
 
         public void StartCoroutine(string methodName) =>
             StartCoroutine((IEnumerator)Host.Method(GetType(), methodName).Invoke(this, null));
