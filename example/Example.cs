@@ -261,7 +261,13 @@ public static class Example
         Host.keys.Clear();
     }
 
-    static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+    public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+
+    public static List<AudioSource> Playing()
+    {
+        var pool = GameObject.Find("AudioProjector").transform;
+        return Enumerable.Range(0, pool.childCount).Select(i => pool.GetChild(i).GetComponent<AudioSource>()).Where(s => s.isPlaying).ToList();
+    }
 
     static string At(GameObject go) => $"({go.transform.position.x:0.0},{go.transform.position.y:0.0})";
 
@@ -303,9 +309,7 @@ public static class Example
         })) + $"  Headmaster {At(GameObject.Find("Headmaster"))}");
         o.WriteLine($"teams L={Lamount.Value} R={Ramount.Value} sliders {Find<Slider>("TeamSliderL").value:0.00} {Find<Slider>("TeamSliderR").value:0.00}" +
             " canvases: " + string.Join(" ", new[] { "Pause", "GameOver", "WinL", "WinR" }.Select(c => $"{c}={OnOff(Find<Canvas>(c + "Canvas").enabled)}")));
-        var playing = GameObject.Find("AudioProjector").transform;
-        var sounds = Enumerable.Range(0, playing.childCount).Select(i => playing.GetChild(i).GetComponent<AudioSource>()).Where(s => s.isPlaying)
-            .Select(s => $"{s.clip.name} vol={s.volume:0.00} pan={s.panStereo}");
+        var sounds = Playing().Select(s => $"{s.clip.name} vol={s.volume:0.00} pan={s.panStereo}");
         o.WriteLine("audio: " + (sounds.Any() ? string.Join(" | ", sounds) : "none"));
     }
 }

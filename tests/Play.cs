@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Assets.Scripting.Variables;
 using UnityEngine;
 using Xunit;
@@ -22,15 +21,11 @@ public abstract class Play
         Hold(60, KeyCode.E, KeyCode.Return);
     }
 
-    protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+    protected static T Find<T>(string name) => Example.Find<T>(name);
 
     protected static Vector3 At(string name) => GameObject.Find(name).transform.position;
 
-    protected static List<AudioSource> Playing()
-    {
-        var pool = GameObject.Find("AudioProjector").transform;
-        return Enumerable.Range(0, pool.childCount).Select(i => pool.GetChild(i).GetComponent<AudioSource>()).Where(s => s.isPlaying).ToList();
-    }
+    protected static List<AudioSource> Playing() => Example.Playing();
 
     protected static void Place(string name, float x, float y) => GameObject.Find(name).transform.position = new Vector3(x, y, 0);
 }
