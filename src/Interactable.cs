@@ -80,8 +80,7 @@ public class Interactable : MonoBehaviour
 
         if (selfTurnOf && runningTime >= timeToDie)
         {
-            currentState = ' ';
-            sprite.color = inactive;
+            SetColour(' ');
         }
 
         foreach (var enemyC in Physics2D.OverlapCircleAll(raycastSource.position, enemySpotDistance, LayerMask.GetMask("Enemy")))

@@ -79,8 +79,8 @@ public class NPCBrain : MonoBehaviour
                 {
                     if (opinion >= 0 && polarity > 0) teamsManager.registerChange(0, polarity);
                     else if (opinion <= 0 && polarity < 0) teamsManager.registerChange(-polarity, 0);
-                    else if (opinion >= 0 && polarity < 0) teamsManager.registerChange(0, polarity);
-                    else if (opinion <= 0 && polarity > 0) teamsManager.registerChange(-polarity, 0);
+                    else if (opinion >= 0 && polarity < 0) teamsManager.registerChange(Mathf.Max(0, -(opinion + polarity)), Mathf.Max(polarity, -opinion));
+                    else if (opinion <= 0 && polarity > 0) teamsManager.registerChange(Mathf.Max(-polarity, opinion), Mathf.Max(0, opinion + polarity));
                     opinion = opinion + polarity;
 
                 }

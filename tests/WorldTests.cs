@@ -14,6 +14,11 @@ public class WorldTests : Play
         var lamp = Find<Interactable>("Lamp");
         Place("PlayerL", -6.5f, 0);
         Hold(110, KeyCode.E);
+        foreach (var name in new[] { "Radio", "Trophy" })
+        {
+            Find<Interactable>(name).selfTurnOf = true;
+            Find<Interactable>(name).Interact('L');
+        }
         Assert.Equal('L', lamp.currentState);
         Assert.Contains(Playing(), s => s.clip.name == "humL" && s.loop);
         Host.Frames(230);
@@ -22,6 +27,8 @@ public class WorldTests : Play
         Assert.Equal(' ', lamp.currentState);
         Assert.Equal(Color.white, Find<SpriteRenderer>("Lamp").color);
         Assert.DoesNotContain(Playing(), s => s.clip.name == "humL");
+        Assert.Equal(0, Find<Animator>("Radio").GetInteger("state"));
+        Assert.Equal("trophy", Find<SpriteRenderer>("Trophy").sprite.name);
     }
 
     [Fact]
@@ -61,6 +68,8 @@ public class WorldTests : Play
     [InlineData(0, 'L', 5, 0, -5)]
     [InlineData(10, 'L', 0, -5, 5)]
     [InlineData(-10, 'R', -5, 0, -5)]
+    [InlineData(2, 'L', 3, -2, -3)]
+    [InlineData(-2, 'R', -2, 3, 3)]
     [InlineData(-101, 'L', 0, 0, -101)]
     public void OpinionAndCountsMoveByNPCBrainsRules(int opinion, char side, int lChange, int rChange, int after)
     {
