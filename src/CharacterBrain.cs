@@ -118,7 +118,7 @@ public class CharacterBrain : MonoBehaviour
         {
             var dir = c.gameObject.transform.position - transform.position;
             RaycastHit2D hit = Physics2D.Raycast(transform.position, dir, enemySpotDistance, LayerMask.GetMask("Enemy", "Walls"));
-            if (hit && hit && hit.collider.gameObject.layer == LayerMask.NameToLayer("Enemy"))
+            if (hit && hit.collider.gameObject.layer == LayerMask.NameToLayer("Enemy"))
             {
                 finalr = true;
             }
