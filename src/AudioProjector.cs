@@ -241,7 +241,7 @@ public class AudioProjector : MonoBehaviour
     {
         GameObject go = new GameObject("TempAudio");
         go.name = goName;
-        AudioSource source = go.AddComponent<AudioSource>() as AudioSource;
+        AudioSource source = go.AddComponent<AudioSource>();
         source.minDistance = 14;
         source.maxDistance = 15;
         go.transform.parent = this.transform;

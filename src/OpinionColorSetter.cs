@@ -22,7 +22,7 @@ public class OpinionColorSetter : MonoBehaviour
     {
         if(opinion > 0)
         {
-            sprite.color = new Color(active1.r, active1.g,active1.b, Mathf.Min(0.2f + (float)opinion / 100, 1f)); ;
+            sprite.color = new Color(active1.r, active1.g,active1.b, Mathf.Min(0.2f + (float)opinion / 100, 1f));
         }
         else if(opinion < 0)
         {
