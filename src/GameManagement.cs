@@ -44,7 +44,7 @@ public class GameManagement : MonoBehaviour
 
     public void ReatartScene()
     {
-        StartCoroutine(MyCoroutine());
+        StartCoroutine(LoadSampleScene());
     }
 
     public void Quit()
@@ -56,7 +56,7 @@ public class GameManagement : MonoBehaviour
         Time.timeScale = 1;
         paused.Value = false;
     }
-    IEnumerator MyCoroutine()
+    IEnumerator LoadSampleScene()
     {
         AsyncOperation asyncLoad = SceneManager.LoadSceneAsync("SampleScene");
 

@@ -21,12 +21,12 @@ public class Manager : MonoBehaviour
 
         if(leftClicked.Value && rightClicked.Value)
         {
-            StartCoroutine(MyCoroutine());
+            StartCoroutine(LoadSampleScene());
             done = true;
 
         }
     }
-    IEnumerator MyCoroutine()
+    IEnumerator LoadSampleScene()
     {
         AsyncOperation asyncLoad = SceneManager.LoadSceneAsync("SampleScene");
         asyncLoad.allowSceneActivation = false;
